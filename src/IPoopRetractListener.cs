@@ -1,0 +1,7 @@
+public interface IPoopRetractListener
+{
+	/// <summary>
+	/// Gets the spawner and its last segment once retraction ends.
+	/// </summary>
+	void FinishedRetracting(PoopSpawner poopSpawner, PoopSegment finalPoopSegment);
+}

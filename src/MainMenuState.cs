@@ -1,0 +1,8 @@
+public enum MainMenuState
+{
+	/// <summary>
+	/// Screens the main menu can show.
+	/// </summary>
+	MAIN,
+	OPTIONS,
+}
