@@ -16,8 +16,7 @@ public class ImpactSounds : MonoBehaviour
 
     protected virtual void OnCollisionEnter(Collision collision)
     {
-        // The delay is checked against lastImpactTime, but nothing here updates it after a sound
-        // plays.
+        // The delay is checked against lastImpactTime, which is refreshed when a sound plays.
         if (enabled && Time.time - lastImpactTime > minImpactDelay)
         {
             Trigger(collision);
@@ -31,6 +30,7 @@ public class ImpactSounds : MonoBehaviour
         {
             float gainScale = (collision.relativeVelocity.magnitude);
             sound.Play(collision.contacts[0].point, collision.relativeVelocity.magnitude);
+            lastImpactTime = Time.time;
         }
     }
 }

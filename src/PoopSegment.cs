@@ -28,8 +28,13 @@ public class PoopSegment : MonoBehaviour
 
     public void Initialize(Color colour)
     {
-        // Randomises the visual scale by up to ±0.15 per axis. The colour argument is unused here.
+        // Randomises the visual scale by up to ±0.15 per axis, and takes the strand's colour when
+        // _randomColour is set.
         _renderer.transform.localScale += Vector3.one * UnityEngine.Random.Range(-1f, 1f) * 0.15f;
+        if (_randomColour)
+        {
+            _renderer.material.color = colour;
+        }
         if (_rigidbody == null)
         {
             _rigidbody = GetComponent<Rigidbody>();

@@ -49,6 +49,10 @@ public class SelectionIndicator : MonoBehaviour
 
     private void Update()
     {
+        if (_followTransform != null)
+        {
+            transform.position = _followTransform.TransformPoint(_localOffset);
+        }
     }
 
 }

@@ -26,12 +26,11 @@ public class SpiderClinger : MonoBehaviour {
 
     void FixedUpdate() {
         if (_joint != null) {
-            // A fresh joint has infinite break force, so this fires only the first time a
-            // retraction is seen; after that the break force stays at 3000 or infinity and neither
-            // branch runs again.
+            // A fresh joint has infinite break force: it is weakened while a retraction runs and
+            // strengthened again once none does.
             if (_joint.breakForce > 10_000f && _poopSpawner.IsRetracting) {
                 WeakenJoint();
-            } else if (_joint.breakForce > 10_000f && !_poopSpawner.IsRetracting) {
+            } else if (_joint.breakForce <= 10_000f && !_poopSpawner.IsRetracting) {
                 StrengthenJoint();
             }
         }
