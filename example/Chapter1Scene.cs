@@ -1,0 +1,6 @@
+public static class Chapter1Scene
+{
+    public static void Build()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public static class KissScene
+{
+    public static void Build()
+    {
+    }
+}

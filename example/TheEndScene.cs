@@ -1,0 +1,6 @@
+public static class TheEndScene
+{
+    public static void Build()
+    {
+    }
+}
