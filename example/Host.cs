@@ -23,6 +23,7 @@ public static class Host
     {
         Scenes.Register();
         Engine.LoadScene("Menu");
+        Engine.RunFrame(FrameTime);
     }
 
     public static void Run(string line)
@@ -131,8 +132,30 @@ public static class Host
             {
                 path = p.name + "/" + path;
             }
-            var types = t.GetComponents<Component>().Select(c => c.GetType().Name);
+            var types = t.GetComponents<Component>().Select(Describe);
             Engine.Print(path + " " + t.position + " scale " + t.localScale + " [" + string.Join(", ", types) + "]");
+        }
+    }
+
+    /// <summary>
+    /// A component's type, with the state the screen would show: sprite and colour, text, value,
+    /// and whether it is switched off.
+    /// </summary>
+    private static string Describe(Component c)
+    {
+        switch (c)
+        {
+            case Image image:
+                return "Image " + (image.sprite == null ? "none" : image.sprite.name) + " " + image.color;
+            case TMPro.TextMeshProUGUI text:
+                return "Text \"" + text.text + "\"";
+            case Slider slider:
+                return "Slider " + slider.value.ToString(CultureInfo.InvariantCulture);
+            case ParticleSystem particles when !particles.emission.enabled:
+            case Behaviour behaviour when !behaviour.enabled:
+                return c.GetType().Name + " off";
+            default:
+                return c.GetType().Name;
         }
     }
 }
