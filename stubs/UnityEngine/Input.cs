@@ -15,26 +15,9 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKeyDown(KeyCode key)
-        {
-            var keyboard = Keyboard.current;
-            switch (key)
-            {
-                case KeyCode.F1:
-                    return keyboard.f1Key.wasPressedThisFrame;
-                case KeyCode.F2:
-                    return keyboard.f2Key.wasPressedThisFrame;
-                case KeyCode.F3:
-                    return keyboard.f3Key.wasPressedThisFrame;
-                case KeyCode.F4:
-                    return keyboard.f4Key.wasPressedThisFrame;
-                case KeyCode.F5:
-                    return keyboard.f5Key.wasPressedThisFrame;
-                case KeyCode.F6:
-                    return keyboard.f6Key.wasPressedThisFrame;
-                default:
-                    return false;
-            }
-        }
+        /// <summary>
+        /// The key of the same name, e.g. KeyCode.F1 is the control "f1".
+        /// </summary>
+        public static bool GetKeyDown(KeyCode key) => InputDevices.Find(key.ToString().ToLowerInvariant()).wasPressedThisFrame;
     }
 }

@@ -35,9 +35,7 @@ namespace UnityEngine
             float h = Mathf.Lerp(hueMin, hueMax, value);
             float s = Mathf.Lerp(saturationMin, saturationMax, value);
             float v = Mathf.Lerp(valueMin, valueMax, value);
-            Color c = Color.HSVToRGB(h, s, v, true);
-            c.a = 1f;
-            return c;
+            return Color.HSVToRGB(h, s, v);
         }
     }
 }
