@@ -113,7 +113,7 @@ public class MenuTests : GameTest
         var second = Find<ChapterPanel>("ChapterPanel2");
         Assert.Equal("Chapter 2", second.titleText.text);
         Assert.Equal("chapter1 locked", first.image.sprite.name + " " + second.image.sprite.name);
-        Assert.True(second.image.color == Color.grey);
+        Assert.Equal(Color.grey, second.image.color);
         Assert.True(first.transform.localScale.x > 1.4f);
         Type("exit ChapterPanel1\nwait 0.2");
         Assert.InRange(first.transform.localScale.x, 1f, 1.1f);
