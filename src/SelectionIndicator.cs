@@ -10,7 +10,7 @@ public class SelectionIndicator : MonoBehaviour
 
     [SerializeField] AnimationClip _disappearClip;   
 
-    private void Start()
+    private void Awake()
     {
         _animation = GetComponent<Animation>();
     }

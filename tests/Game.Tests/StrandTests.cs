@@ -204,6 +204,15 @@ public class StrandTests : GameTest
         Assert.False(Spawner.HasGrabbed);
     }
 
+    /// <summary>A target set within reach of the full-length tip is grabbed in that frame, and its indicator goes.</summary>
+    [Fact]
+    public void TargetSetWithinReachOfTipIsGrabbedAtOnce()
+    {
+        Play("point 640 700\npress leftButton\nwait 1.2\nrelease leftButton\npoint 541 338\nwait 0.1\npress leftButton\nwait 0.6");
+        Assert.True(Spawner.HasGrabbed);
+        Assert.Null(Find<SelectionIndicator>("SelectionIndicator(Clone)"));
+    }
+
     /// <summary>PoopSpawner: Retract with no segments does nothing; Extend(false) stops a retract.</summary>
     [Fact]
     public void SpawnerRetractWithoutSegmentsIsIgnoredAndExtendFalseStopsRetract()
