@@ -3,24 +3,10 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        private int _mask;
+        public int value { get; set; }
 
-        public int value
-        {
-            get => _mask;
-            set => _mask = value;
-        }
+        public static implicit operator int(LayerMask mask) => mask.value;
 
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask._mask;
-        }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            LayerMask mask;
-            mask._mask = intVal;
-            return mask;
-        }
+        public static implicit operator LayerMask(int value) => new LayerMask { value = value };
     }
 }

@@ -1,12 +1,8 @@
 // A stand-in for the Unity engine: Quaternion, a rotation (Unity's left-handed, degree-based conventions).
-using System.Globalization;
-
 namespace UnityEngine
 {
-    public struct Quaternion : System.IEquatable<Quaternion>
+    public struct Quaternion
     {
-        public const float kEpsilon = 0.000001f;
-
         public float x;
         public float y;
         public float z;
@@ -55,8 +51,6 @@ namespace UnityEngine
             }
         }
 
-        public Quaternion normalized => Normalize(this);
-
         // Maps -180..180 to 0..360; a hair below zero becomes 0 rather than a hair below 360.
         private static float MakePositive(float degrees)
         {
@@ -78,7 +72,7 @@ namespace UnityEngine
             return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
         }
 
-        public static float Dot(Quaternion a, Quaternion b)
+        private static float Dot(Quaternion a, Quaternion b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         }
@@ -156,13 +150,6 @@ namespace UnityEngine
             return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
         }
 
-        // The angle in degrees between two rotations.
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = System.MathF.Min(System.MathF.Abs(Dot(a, b)), 1f);
-            return dot > 1f - kEpsilon ? 0f : System.MathF.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
-
         private static Quaternion FromAxes(Vector3 xAxis, Vector3 yAxis, Vector3 zAxis)
         {
             float m00 = xAxis.x, m01 = yAxis.x, m02 = zAxis.x;
@@ -203,6 +190,17 @@ namespace UnityEngine
                 lhs.w * rhs.w - lhs.x * rhs.x - lhs.y * rhs.y - lhs.z * rhs.z);
         }
 
+        /// <summary>
+        /// Approximate, as in Unity: equal when the dot product is within 1e-6 of 1.
+        /// </summary>
+        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - 0.000001f;
+
+        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
+
+        public override bool Equals(object other) => other is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w;
+
+        public override int GetHashCode() => System.HashCode.Combine(x, y, z, w);
+
         public static Vector3 operator *(Quaternion rotation, Vector3 point)
         {
             float x2 = rotation.x * 2f;
@@ -221,37 +219,6 @@ namespace UnityEngine
                 (1f - (yy + zz)) * point.x + (xy - wz) * point.y + (xz + wy) * point.z,
                 (xy + wz) * point.x + (1f - (xx + zz)) * point.y + (yz - wx) * point.z,
                 (xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
-        }
-
-        // Approximate, as in Unity: equal when the dot product is within 1e-6 of 1.
-        public static bool operator ==(Quaternion a, Quaternion b)
-        {
-            return Dot(a, b) > 1f - kEpsilon;
-        }
-
-        public static bool operator !=(Quaternion a, Quaternion b)
-        {
-            return !(a == b);
-        }
-
-        public bool Equals(Quaternion other)
-        {
-            return x == other.x && y == other.y && z == other.z && w == other.w;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Quaternion q && Equals(q);
-        }
-
-        public override int GetHashCode()
-        {
-            return System.HashCode.Combine(x, y, z, w);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
         }
     }
 }
