@@ -110,10 +110,7 @@ namespace UnityEngine
         {
             foreach (var go in Objects.ToArray())
             {
-                if (!go.transform.root.gameObject.dontDestroyOnLoad)
-                {
-                    DestroyNow(go);
-                }
+                DestroyNow(go);
             }
             ActiveSceneIndex = index;
             ActiveSceneName = Scenes[index].name;

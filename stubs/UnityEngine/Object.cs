@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         private string _name;
         internal bool destroyed;
-        internal bool dontDestroyOnLoad;
 
         public virtual string name
         {
@@ -44,15 +43,6 @@ namespace UnityEngine
             if (!(obj is null))
             {
                 Engine.ScheduleDestroy(obj, t);
-            }
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            var go = target is Component c ? c.gameObject : target as GameObject;
-            if (go != null)
-            {
-                go.transform.root.gameObject.dontDestroyOnLoad = true;
             }
         }
 
