@@ -17,7 +17,7 @@ public static class Chapter1Scene
         crate.AddComponent<Grabbable>();
         crate.AddComponent<ImpactSounds>().sound = new SoundManager.ImpactSoundBank { clips = new[] { Kit.Clip("crateHit") } };
         var squelch = crate.AddComponent<OnCollisionSound>();
-        squelch.onCollision = Bank("squelch");
+        squelch.onCollision = Kit.Bank("squelch");
         squelch.collisionTag = "Poop";
 
         var spawner = Player(prefabs, out var camera);
@@ -62,22 +62,20 @@ public static class Chapter1Scene
         Kit.Make("ButtDummy", hole.transform, hips.position + Vector3.down * 0.3f);
         hips.rotation = Quaternion.Euler(0, 90, 0);
 
-        var anchor = Kit.Make("PoopAnchor", prefabs, Vector3.zero).AddComponent<Rigidbody>();
-        anchor.isKinematic = true;
-        anchor.gameObject.AddComponent<PoopAnchor>();
+        var anchor = Kit.Anchor("PoopAnchor", prefabs);
         var grabber = Segment("GrabberSegment", prefabs);
         grabber.gameObject.AddComponent<PoopGrabber>().Set("_grabMask", (LayerMask)(1 << 11)).Set("_poopAnchorPrefab", anchor)
-            .Set("_stickSound", Bank("stick")).onHitEffect = Effect("StickEffect", prefabs);
+            .Set("_stickSound", Kit.Bank("stick")).onHitEffect = Kit.Effect("StickEffect", prefabs);
         var segment = Segment("Segment", prefabs);
         segment.gameObject.AddComponent<IgnoreOverlappingColliders>().ignoreTime = 0.05f;
         var bodies = new List<Rigidbody> { hips, head, arms[0], arms[1], legs[0], legs[1] };
         var spawner = hole.gameObject.AddComponent<PoopSpawner>().Set("_poopGrabberSegmentPrefab", grabber).Set("_poopSegmentPrefab", segment)
             .Set("_butthole", hole).Set("_buttholeDummy", hole.transform.GetChild(0)).Set("_toIgnore", bodies)
             .Set("_collidersToIgnoreCollisions", bodies.ConvertAll(b => b.GetComponent<Collider>()).ToArray())
-            .Set("_targettingForce", 200f).Set("_splurtEffect", Effect("Splurt", prefabs));
-        spawner.hitEffect = Effect("HitEffect", prefabs);
-        spawner.hitEffectSound = Bank("hit");
-        spawner.hugeFartSound = Bank("hugeFart");
+            .Set("_targettingForce", 200f).Set("_splurtEffect", Kit.Effect("Splurt", prefabs));
+        spawner.hitEffect = Kit.Effect("HitEffect", prefabs);
+        spawner.hitEffectSound = Kit.Bank("hit");
+        spawner.hugeFartSound = Kit.Bank("hugeFart");
 
         var hipsBody = hips.gameObject.AddComponent<HipsBody>();
         hips.gameObject.AddComponent<FaceSelectedTarget>().Set("_poopSpawner", spawner);
@@ -88,7 +86,7 @@ public static class Chapter1Scene
         var limbs = new List<SpiderClinger>();
         foreach (var limb in new[] { arms[0], arms[1], legs[0], legs[1] })
         {
-            limbs.Add(limb.gameObject.AddComponent<SpiderClinger>().Set("_hipsBody", hipsBody).Set("_poopSpawner", spawner).Set("_stickSound", Bank("limbStick")));
+            limbs.Add(limb.gameObject.AddComponent<SpiderClinger>().Set("_hipsBody", hipsBody).Set("_poopSpawner", spawner).Set("_stickSound", Kit.Bank("limbStick")));
         }
         arms[0].gameObject.AddComponent<CharacterArmSpin>();
         arms[1].gameObject.AddComponent<CharacterArmSpin>();
@@ -107,7 +105,7 @@ public static class Chapter1Scene
         player.AddComponent<Character>();
         player.AddComponent<Pooper>().Set("_hipsBody", hips).Set("_armsBodies", arms).Set("_legsBodies", legs).Set("_eyes", eyes).Set("_headBody", head)
             .Set("_poopSpawner", spawner).Set("_poopForce", 0.3f).Set("_swingForce", 600f).Set("_pooperAudio", hips.gameObject.AddComponent<AudioSource>())
-            .Set("_poopExtend", Kit.Clip("extend")).Set("_poopRetract", Kit.Clip("retract")).Set("_poopPinchSound", Bank("pinch"));
+            .Set("_poopExtend", Kit.Clip("extend")).Set("_poopRetract", Kit.Clip("retract")).Set("_poopPinchSound", Kit.Bank("pinch"));
         player.AddComponent<PlayerCling>().Set("_hipsFacing", facing).Set("_hipsBody", hips)._clingingLimbs = limbs.ToArray();
         player.AddComponent<PlayerInput>();
         var groups = player.AddComponent<IgnoreColliderGroups>();
@@ -152,16 +150,16 @@ public static class Chapter1Scene
         bullet.gameObject.AddComponent<SphereCollider>().radius = 0.05f;
         var mesh = Kit.Make("BulletMesh", bullet.transform, Vector3.zero);
         mesh.AddComponent<MeshRenderer>();
-        bullet.gameObject.AddComponent<Projectile>().Set("_visuals", mesh).Set("_poopParticles", Effect("PoopSplat", prefabs))
-            .Set("_sparksParticles", Effect("Sparks", prefabs)).Set("_bloodParticles", Effect("Blood", prefabs));
+        bullet.gameObject.AddComponent<Projectile>().Set("_visuals", mesh).Set("_poopParticles", Kit.Effect("PoopSplat", prefabs))
+            .Set("_sparksParticles", Kit.Effect("Sparks", prefabs)).Set("_bloodParticles", Kit.Effect("Blood", prefabs));
         gun.gameObject.AddComponent<EnemyGun>().Set("_hipsFaceTarget", Facing(hips, true)).Set("_headFaceTarget", Facing(head, true)).Set("_bulletPrefab", bullet)
-            .Set("_gunNozzle", nozzle).Set("_bulletSpeed", 12f).Set("_gunSound", Bank("gunshot")).speechBubble = bubble;
+            .Set("_gunNozzle", nozzle).Set("_bulletSpeed", 12f).Set("_gunSound", Kit.Bank("gunshot")).speechBubble = bubble;
 
-        goon.AddComponent<EnemyGoon>().Set("_hipsBody", hips).Set("_alertSound", Bank("alert"));
+        goon.AddComponent<EnemyGoon>().Set("_hipsBody", hips).Set("_alertSound", Kit.Bank("alert"));
         goon.AddComponent<Damageable>().Set("_maxHealth", 3f);
-        goon.AddComponent<DamageableAudio>().Set("playAtAlternate", hips.transform).Set("onTakeDamage", Bank("goonHurt")).Set("onDeath", Bank("goonDie"));
+        goon.AddComponent<DamageableAudio>().Set("playAtAlternate", hips.transform).Set("onTakeDamage", Kit.Bank("goonHurt")).Set("onDeath", Kit.Bank("goonDie"));
         goon.AddComponent<DamageableFlashColour>().Set("_meshRenderers", new Renderer[] { hips.GetComponent<Renderer>(), head.GetComponent<Renderer>() });
-        goon.AddComponent<OnDamageableEffects>().Set("onTakeDamage", Effect("GoonHurtEffect", prefabs));
+        goon.AddComponent<OnDamageableEffects>().Set("onTakeDamage", Kit.Effect("GoonHurtEffect", prefabs));
     }
 
     private static FaceTarget Facing(Rigidbody body, bool direction)
@@ -190,21 +188,9 @@ public static class Chapter1Scene
 
     private static PoopSegment Segment(string name, Transform prefabs)
     {
-        var go = Kit.Make(name, prefabs, Vector3.zero);
-        go.tag = "Poop";
-        go.AddComponent<ConfigurableJoint>();
-        go.AddComponent<Rigidbody>().mass = 0.1f;
-        go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
-        return go.AddComponent<PoopSegment>().Set("_renderer", Kit.Make("Mesh", go.transform, Vector3.zero).AddComponent<MeshRenderer>())
-            .Set("_randomColour", true);
+        var segment = Kit.Segment(name, prefabs, new Vector3(0.3f, 0.3f, 0.3f));
+        segment.tag = "Poop";
+        segment.GetComponent<Rigidbody>().mass = 0.1f;
+        return segment;
     }
-
-    private static ParticleSystem Effect(string name, Transform prefabs)
-    {
-        var go = Kit.Make(name, prefabs, Vector3.zero);
-        go.AddComponent<DestroyAfterTime>().Set("time", 1f);
-        return go.AddComponent<ParticleSystem>();
-    }
-
-    private static SoundManager.EffectSoundBank Bank(string clip) => new SoundManager.EffectSoundBank { clips = new[] { Kit.Clip(clip) } };
 }

@@ -7,6 +7,8 @@ using UnityEngine;
 /// </summary>
 public static class KissScene
 {
+    private static readonly Vector3 SegmentSize = new Vector3(0.3f, 0.5f, 0.3f);
+
     public static void Build()
     {
         var camera = MenuScene.View(new Vector3(0, 3, -10));
@@ -30,13 +32,11 @@ public static class KissScene
             .Set("_disappearClip", new AnimationClip("disappear"));
         new GameObject("PlayerTargetSelector").AddComponent<PlayerTargetSelector>().Set("_layerMask", (LayerMask)((1 << 6) | (1 << 11)))
             .Set("_selectionIndicatorPrefab", indicator.GetComponent<SelectionIndicator>());
-        var effect = Effect("HitEffect", prefabs);
-        var anchor = Kit.Make("Anchor", prefabs, Vector3.zero).AddComponent<Rigidbody>();
-        anchor.isKinematic = true;
-        anchor.gameObject.AddComponent<PoopAnchor>();
-        var grabber = Segment("GrabberSegment", prefabs);
+        var effect = Kit.Effect("HitEffect", prefabs);
+        var anchor = Kit.Anchor("Anchor", prefabs);
+        var grabber = Kit.Segment("GrabberSegment", prefabs, SegmentSize);
         grabber.gameObject.AddComponent<PoopGrabber>().Set("_grabMask", (LayerMask)(1 << 11)).Set("_poopAnchorPrefab", anchor)
-            .Set("_stickSound", MenuScene.Bank("stick")).onHitEffect = effect;
+            .Set("_stickSound", Kit.Bank("stick")).onHitEffect = effect;
 
         var kisser = Kit.Make("Kisser", null, new Vector3(3, 0.5f, 0)).AddComponent<PooperKisser>();
         var waist = Kit.Make("Waist", kisser.transform, new Vector3(3, 0.5f, 0)).AddComponent<Rigidbody>();
@@ -44,15 +44,15 @@ public static class KissScene
         var hole = Kit.Make("SpawnPoint", waist.transform, new Vector3(3, 0.3f, -0.4f)).AddComponent<Rigidbody>();
         hole.isKinematic = true;
         var spawner = Kit.Make("Spawner", waist.transform, new Vector3(3, 0.5f, 0)).AddComponent<PoopSpawner>()
-            .Set("_poopGrabberSegmentPrefab", grabber).Set("_poopSegmentPrefab", Segment("Segment", prefabs))
+            .Set("_poopGrabberSegmentPrefab", grabber).Set("_poopSegmentPrefab", Kit.Segment("Segment", prefabs, SegmentSize))
             .Set("_butthole", hole).Set("_buttholeDummy", Kit.Make("SpawnDummy", hole.transform, new Vector3(3, 0.3f, -0.5f)).transform)
             .Set("_toIgnore", new List<Rigidbody> { waist }).Set("_collidersToIgnoreCollisions", waist.GetComponents<Collider>())
-            .Set("_splurtEffect", Effect("Splurt", prefabs));
+            .Set("_splurtEffect", Kit.Effect("Splurt", prefabs));
         spawner.hitEffect = effect;
-        spawner.hitEffectSound = MenuScene.Bank("hit");
-        spawner.hugeFartSound = MenuScene.Bank("hugeFart");
+        spawner.hitEffectSound = Kit.Bank("hit");
+        spawner.hugeFartSound = Kit.Bank("hugeFart");
         kisser.Set("_poopSpawner", spawner).waist = waist;
-        kisser.poopSound = MenuScene.Bank("poop");
+        kisser.poopSound = Kit.Bank("poop");
     }
 
     private static Rigidbody Head(string name, float x)
@@ -70,22 +70,5 @@ public static class KissScene
         go.AddComponent<TextMeshProUGUI>().text = text;
         go.SetActive(false);
         return go;
-    }
-
-    private static ParticleSystem Effect(string name, Transform prefabs)
-    {
-        var go = Kit.Make(name, prefabs, Vector3.zero);
-        go.AddComponent<DestroyAfterTime>().Set("time", 1f);
-        return go.AddComponent<ParticleSystem>();
-    }
-
-    private static PoopSegment Segment(string name, Transform prefabs)
-    {
-        var go = Kit.Make(name, prefabs, Vector3.zero);
-        go.AddComponent<ConfigurableJoint>();
-        go.AddComponent<Rigidbody>();
-        go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.5f, 0.3f);
-        return go.AddComponent<PoopSegment>().Set("_renderer", Kit.Make("Visual", go.transform, Vector3.zero).AddComponent<MeshRenderer>())
-            .Set("_randomColour", true);
     }
 }

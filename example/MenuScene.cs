@@ -17,8 +17,8 @@ public static class MenuScene
         Lamp();
         new GameObject("AudioController").AddComponent<AudioController>()._gameMixer = new AudioMixer { name = "GameMixer" };
         var menu = new GameObject("MainMenuController").AddComponent<MainMenuController>();
-        menu.shortFarts = Bank("fart1", "fart2");
-        menu.quitFart = Bank("quitFart");
+        menu.shortFarts = Kit.Bank("fart1", "fart2");
+        menu.quitFart = Kit.Bank("quitFart");
         var canvas = new GameObject("Canvas").transform;
 
         var main = Holder("MainMenuHolder", canvas, true);
@@ -65,8 +65,6 @@ public static class MenuScene
         lamp.AddComponent<DisableLightForBetterPerformance>();
     }
 
-    public static SoundManager.EffectSoundBank Bank(params string[] clips) => new SoundManager.EffectSoundBank { clips = System.Array.ConvertAll(clips, Kit.Clip) };
-
     private static Transform Holder(string name, Transform parent, bool active)
     {
         var holder = Kit.Make(name, parent, Vector3.zero);
@@ -87,8 +85,8 @@ public static class MenuScene
         var go = Text(name, parent, y, name);
         go.AddComponent<Image>();
         var audio = go.AddComponent<ButtonAudio>();
-        audio.onPointerOver = Bank("hover");
-        audio.onPointerClick = Bank("click");
+        audio.onPointerOver = Kit.Bank("hover");
+        audio.onPointerClick = Kit.Bank("click");
         Host.Bindings[go] = onClick;
         return go;
     }
