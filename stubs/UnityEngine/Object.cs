@@ -51,7 +51,7 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var found = new List<T>();
-            foreach (var go in Engine.Objects.ToArray())
+            foreach (var go in Engine.Objects)
             {
                 if (!go.activeInHierarchy)
                 {
