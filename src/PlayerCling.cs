@@ -117,7 +117,7 @@ public class PlayerCling : MonoBehaviour, IPoopRetractListener {
         
         if (Time.time - _lastDamageTaken < 3f) {
             _damageTakenCount += 1;
-            if (_damageTakenCount > 1) {
+            if (_damageTakenCount > 0) {
                 StopClinging();
                 // Sets the field directly, bypassing the property and its 0.4 second guard.
                 _clingingOn = false;

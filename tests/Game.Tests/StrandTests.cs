@@ -162,15 +162,13 @@ public class StrandTests : GameTest
         }
     }
 
-    /// <summary>PlayerCling: the grip drops on the hit that makes the count above 1 within 3 s, and re-gripping is ignored for 0.4 s after a hit.</summary>
+    /// <summary>PlayerCling: the grip drops on the second hit within 3 s, and re-gripping is ignored for 0.4 s after a hit.</summary>
     [Fact]
-    public void ClingDropsOnCountAboveOneAndIgnoresRegripFor0_4Seconds()
+    public void ClingDropsOnSecondHitAndIgnoresRegripFor0_4Seconds()
     {
         Type("press space");
         Play("wait 2");
         var cling = Find<PlayerCling>("Player");
-        cling.TakeDamage();
-        Type("wait 0.5");
         cling.TakeDamage();
         Type("wait 0.5");
         Assert.True(cling.ClingingOn);
