@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Keeps chapter progress. In a level, once the spawner passes the level end, it unlocks and saves
-/// the next chapter and loads the next scene.
+/// the next chapter and loads the next scene, resetting time.
 /// </summary>
 public class ChapterController : MonoBehaviour
 {
@@ -26,5 +26,7 @@ public class ChapterController : MonoBehaviour
         lastChapterUnlocked = Mathf.Max(lastChapterUnlocked, _chapterIndex + 1);
         PlayerPrefs.SetInt("LastChapterUnlocked", lastChapterUnlocked);
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
+        Time.timeScale = 1f;
+        Time.fixedDeltaTime = 0.01f;
     }
 }

@@ -1,4 +1,5 @@
 using Framework;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public class GameController : SingletonBehaviour<GameController>
@@ -10,5 +11,7 @@ public class GameController : SingletonBehaviour<GameController>
     {
         ChapterController.autoLoadChapterSelectFromMenu = true;
         SceneManager.LoadScene(0);
+        Time.timeScale = 1f;
+        Time.fixedDeltaTime = 0.01f;
     }
 }

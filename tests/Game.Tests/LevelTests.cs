@@ -91,13 +91,15 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void EscapeGoesBackToChapterSelect()
+    public void EscapeGoesBackToChapterSelectAndResetsTime()
     {
-        Level("wait 0.1");
+        Level("wait 0.1\npress f1\nwait 0.02\nrelease f1");
         ClearOutput();
         Type("press escape\nwait 0.02");
         Assert.Contains("scene Menu", Output);
         Assert.NotNull(Find<Transform>("ChapterSelectHolder"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0.01f, Time.fixedDeltaTime);
     }
 
     [Fact]
@@ -234,7 +236,7 @@ public class LevelTests : GameTest
         Assert.DoesNotContain("gunshot", Output);
     }
 
-    /// <summary>A bullet touching three player colliders at once hurts the clinging once (two more hits drop the grip), then freezes, hides and goes.</summary>
+    /// <summary>A bullet touching three player colliders at once hurts the clinging once (one more hit drops the grip), then freezes, hides and goes.</summary>
     [Fact]
     public void BulletDamagesPlayerOnceThenHidesAndGoes()
     {
@@ -246,8 +248,6 @@ public class LevelTests : GameTest
         Type("wait 0.02");
         Assert.True(Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "Blood(Clone)") > 1);
         var cling = Find<PlayerCling>("Player");
-        Assert.True(cling.ClingingOn);
-        cling.TakeDamage();
         Assert.True(cling.ClingingOn);
         cling.TakeDamage();
         Assert.False(cling.ClingingOn);
@@ -291,10 +291,12 @@ public class LevelTests : GameTest
     public void LevelEndNeverLowersUnlockedChapter()
     {
         ChapterController.lastChapterUnlocked = 2;
-        Level("wait 0.1");
+        Level("wait 0.1\npress f2\nwait 0.02\nrelease f2");
         Hips.position = new Vector3(25, 0.4f, 0);
-        Type("wait 0.02");
+        Type("wait 0.1");
         Assert.Contains("scene Kiss", Output);
         Assert.Equal(2, PlayerPrefs.GetInt("LastChapterUnlocked"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0.01f, Time.fixedDeltaTime);
     }
 }
