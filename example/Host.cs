@@ -133,13 +133,13 @@ public static class Host
                 path = p.name + "/" + path;
             }
             var types = t.GetComponents<Component>().Select(Describe);
-            Engine.Print(path + " " + t.position + " scale " + t.localScale + " [" + string.Join(", ", types) + "]");
+            Engine.Print(path + " " + t.position + " rotation " + t.eulerAngles + " scale " + t.localScale + " [" + string.Join(", ", types) + "]");
         }
     }
 
     /// <summary>
     /// A component's type, with the state the screen would show: sprite and colour, text, value,
-    /// and whether it is switched off.
+    /// a renderer's colour, a camera's field of view, a sound's pitch, and whether it is switched off.
     /// </summary>
     private static string Describe(Component c)
     {
@@ -154,6 +154,12 @@ public static class Host
             case ParticleSystem particles when !particles.emission.enabled:
             case Behaviour behaviour when !behaviour.enabled:
                 return c.GetType().Name + " off";
+            case Renderer renderer:
+                return c.GetType().Name + " " + renderer.material.color + (renderer.enabled ? "" : " off");
+            case Camera camera:
+                return "Camera fov " + camera.fieldOfView.ToString(CultureInfo.InvariantCulture);
+            case AudioSource audio:
+                return "AudioSource pitch " + audio.pitch.ToString(CultureInfo.InvariantCulture);
             default:
                 return c.GetType().Name;
         }
