@@ -47,9 +47,8 @@ public class IgnoreOverlappingColliders : MonoBehaviour
         }
         else
         {
-            // Box size is local and scale is not applied here, while the gizmo is drawn with the
-            // full transform.
-            var colliders = Physics.OverlapBox(transform.position, thisBoxCollider.size * (ignoreSize * 0.5f), transform.rotation);
+            // The box's own centre and size are taken to world space, as the gizmo draws them.
+            var colliders = Physics.OverlapBox(thisBoxCollider.transform.TransformPoint(thisBoxCollider.center), Vector3.Scale(thisBoxCollider.size, thisBoxCollider.transform.lossyScale) * (ignoreSize * 0.5f), thisBoxCollider.transform.rotation);
             foreach(Collider c in colliders)
             {
                 Physics.IgnoreCollision(thisCollider, c);
@@ -70,7 +69,7 @@ public class IgnoreOverlappingColliders : MonoBehaviour
         }
         else
         {
-            Gizmos.DrawCube(Vector3.zero, thisBoxCollider.size * ignoreSize);
+            Gizmos.DrawCube(thisBoxCollider.center, thisBoxCollider.size * ignoreSize);
         }
     }
 }

@@ -73,11 +73,17 @@ public class ComponentTests : GameTest
         Assert.InRange(goon.position.z, -1, 1);
     }
 
-    /// <summary>Head and hips, limbs and body, and new strand pieces and the pieces they spawn inside never collide.</summary>
+    /// <summary>Head and hips, limbs and body, and new strand pieces and the pieces they spawn inside (a scaled, offset box too) never collide.</summary>
     [Fact]
     public void IgnoredColliderPairsNeverTouch()
     {
         Level();
+        var plank = new GameObject("Plank").AddComponent<Hits>();
+        plank.gameObject.AddComponent<Rigidbody>();
+        plank.gameObject.AddComponent<BoxCollider>().center = new Vector3(-1, 0, 0);
+        plank.transform.position = new Vector3(-2.6f, 2, 0);
+        plank.transform.localScale = new Vector3(2, 1, 1);
+        plank.gameObject.AddComponent<IgnoreOverlappingColliders>();
         var hips = Find<Rigidbody>("Hips").gameObject.AddComponent<Hits>();
         var head = Find<Rigidbody>("Head").gameObject.AddComponent<Hits>();
         Type("wait 1.6\npoint 640 700\npress leftButton\nwait 0.02");
@@ -89,6 +95,7 @@ public class ComponentTests : GameTest
         Assert.Empty(head.Names.Intersect(body));
         Assert.Contains("Ground", tip.Names);
         Assert.DoesNotContain("Segment(Clone)", tip.Names);
+        Assert.Equal(new[] { "Ground" }, plank.Names);
     }
 
     [Fact]
