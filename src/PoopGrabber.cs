@@ -44,8 +44,7 @@ public class PoopGrabber : MonoBehaviour
     {
         if (_canGrab)
         {
-            // Several colliders can overlap in one frame, and _canGrab is not checked again inside
-            // the loop, so one pass can attach to more than one body.
+            // Several colliders can overlap in one frame; the loop stops at the first body grabbed.
             foreach (var collider in Physics.OverlapSphere(transform.position, _grabRange, _grabMask))
             {
                 if (collider.attachedRigidbody)
@@ -84,6 +83,7 @@ public class PoopGrabber : MonoBehaviour
                         _stickSound.Play(transform.position);
                         Instantiate(onHitEffect, transform.position, Quaternion.identity);
                         PlayerTargetSelector.Instance.Deselect();
+                        break;
                     }
                 }
             }
@@ -186,11 +186,14 @@ public class PoopGrabber : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys every joint and forgets the held bodies. Anchors created by GrabCollider are left
-    /// in place.
+    /// Destroys every joint and the anchor created by GrabCollider, and forgets the held bodies.
     /// </summary>
     public void StopGrab()
     {
+        if (_anchor != null)
+        {
+            Destroy(_anchor.gameObject);
+        }
         for (var i = _joints.Count - 1; i >= 0; i--)
         {
             Destroy(_joints[i]);
