@@ -146,8 +146,7 @@ public class PoopSpawner : MonoBehaviour
             IgnoreColliderGroups.IgnoreColliders(_currentGrabber.GetComponentsInChildren<Collider>(), _collidersToIgnoreCollisions, true);
         }
         
-        // This yields a plain float, which waits only one frame, not _spawnTime.
-        yield return _spawnTime;
+        yield return new WaitForSeconds(_spawnTime);
 
         // Each new segment joins the spawn point, and the previous newest segment is rejoined to
         // the new one. The grabber therefore stays at index 0 and the newest segment at the end.

@@ -30,7 +30,7 @@ public class StrandTests : GameTest
         Play("point 640 700\npress leftButton\nwait 0.3");
         Assert.NotNull(Find<Transform>("EyeL"));
         Assert.Contains("sound extend at (0.00, 0.40, 0.00)", Output);
-        Type("release leftButton");
+        Type("release leftButton\nwait 0.05");
         var length = Spawner.CurrentLength;
         Type("wait 0.3");
         Assert.InRange(length, 5, 25);
