@@ -4,7 +4,7 @@ public enum LayerName
 /// <summary>
 /// Values match Unity layer indices; gaps are unused layer slots.
 /// </summary>
-IgnoreRaycast = -1,
+IgnoreRaycast = 2,
 Default = 0,
 TransparentFX = 1,
 Water = 4,
