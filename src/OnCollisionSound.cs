@@ -11,6 +11,7 @@ public class OnCollisionSound : MonoBehaviour {
     /// </summary>
     private void OnCollisionEnter(Collision col) {
         if (col.gameObject.CompareTag(collisionTag)) {
+            _lastCollision = Time.time;
             onCollision.Play(col.contacts[0].point);
         }
     }
