@@ -53,7 +53,7 @@ public class AddForceForTime : MonoBehaviour
         {
             // Impulse multiplied by the step time gives a steady push in each step;
             // useVelocityChange ignores the mass.
-            body.AddForceAtPosition( (useLocalDirection ? transform.TransformDirection(force) : force * 1) * Time.deltaTime, body.transform.TransformPoint(localOffset), useVelocityChange ? ForceMode.VelocityChange : ForceMode.Impulse);
+            body.AddForceAtPosition( (useLocalDirection ? transform.TransformDirection(force) : force) * Time.deltaTime, body.transform.TransformPoint(localOffset), useVelocityChange ? ForceMode.VelocityChange : ForceMode.Impulse);
         } else
         {
             body.AddForce( (useLocalDirection ? transform.TransformDirection(force) : force) * Time.deltaTime, useVelocityChange ? ForceMode.VelocityChange : ForceMode.Impulse);

@@ -28,7 +28,6 @@ public class ImpactSounds : MonoBehaviour
         // Only hits against layer 6 play, with loudness driven by relative impact speed.
         if (collision.gameObject.layer == 6)
         {
-            float gainScale = (collision.relativeVelocity.magnitude);
             sound.Play(collision.contacts[0].point, collision.relativeVelocity.magnitude);
             lastImpactTime = Time.time;
         }

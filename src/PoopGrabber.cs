@@ -67,7 +67,7 @@ public class PoopGrabber : MonoBehaviour
                                 new Ray(transform.position,
                                     PlayerTargetSelector.Instance.SelectedPoint - transform.position), 0.1f,
                                 out var bodyHit, _grabRange,
-                                ((int)(1 << 11))))
+                                1 << 11))
                         {
                             if (bodyHit.collider.gameObject.GetComponentInParent<Rigidbody>() != null)
                             {
@@ -99,12 +99,9 @@ public class PoopGrabber : MonoBehaviour
                     new Ray(transform.position,
                         PlayerTargetSelector.Instance.SelectedPoint - transform.position), 0.1f,
                     out var hit, rayRange,
-                    ((int)(1 << 6))))
+                    1 << 6))
             {
-                var grabPoint = hit.point;
-                var grabNormal = hit.normal;
-                var grabCollider = hit.collider;
-                GrabCollider(grabPoint, grabNormal, grabCollider);
+                GrabCollider(hit.point, hit.normal, hit.collider);
             }
         }
     }

@@ -208,7 +208,7 @@ public class Pooper : MonoBehaviour, IPoopRetractListener
             {
                 _pooperAudio.volume = 0.22f;
                 // Pitch is 1 at full length and 2 when empty, e.g. Max 20 and Current 5 give 1.75.
-                _pooperAudio.pitch = 1f + (_poopSpawner.MaxLength - _poopSpawner.CurrentLength) / (float)_poopSpawner.MaxLength * 1.0f;
+                _pooperAudio.pitch = 1f + (_poopSpawner.MaxLength - _poopSpawner.CurrentLength) / (float)_poopSpawner.MaxLength;
                 if(_poopSpawner.CurrentLength <= 0)
                 {
                     _pooperAudio.Stop();
