@@ -64,10 +64,10 @@ public class EnemyGun : MonoBehaviour {
     void Update() {
         var targetDirection = _target.transform.position - _hipsFaceTarget.transform.position;
 
-        // Only counts when a 0.2 radius sphere cast finds nothing on layer 6 between the hips and
-        // the target.
+        // Only counts when a 0.2 radius sphere cast finds nothing on the Ground layer between the
+        // hips and the target.
         if (targetDirection.magnitude < _range &&
-            !Physics.SphereCast(new Ray(_hipsFaceTarget.transform.position, _target.transform.position - _hipsFaceTarget.transform.position), 0.2f, targetDirection.magnitude, 1 << 6)) {
+            !Physics.SphereCast(new Ray(_hipsFaceTarget.transform.position, _target.transform.position - _hipsFaceTarget.transform.position), 0.2f, targetDirection.magnitude, 1 << (int)LayerName.Ground)) {
 
             // A dot above 0.5 means the player is within 60 degrees of the hips' forward.
             if (Vector3.Dot(_hipsFaceTarget.transform.forward, targetDirection.normalized) > 0.5f) {

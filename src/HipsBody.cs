@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Finds, each physics step, the nearest point of the ground (layer 6) within reach of the hips.
+/// Finds, each physics step, the nearest point of the Ground layer within reach of the hips.
 /// </summary>
 public class HipsBody : MonoBehaviour
 {
@@ -18,7 +18,7 @@ public class HipsBody : MonoBehaviour
         var nearestDistance = Mathf.Infinity;
         _groundPoint = null;
 
-        foreach (var collider in Physics.OverlapSphere(position, _reach, 1 << 6))
+        foreach (var collider in Physics.OverlapSphere(position, _reach, 1 << (int)LayerName.Ground))
         {
             var point = collider.ClosestPoint(position);
             var distance = Vector3.Distance(point, position);

@@ -25,8 +25,8 @@ public class ImpactSounds : MonoBehaviour
 
     public void Trigger(Collision collision)
     {
-        // Only hits against layer 6 play, with loudness driven by relative impact speed.
-        if (collision.gameObject.layer == 6)
+        // Only hits against the Ground layer play, with loudness driven by relative impact speed.
+        if (collision.gameObject.layer == (int)LayerName.Ground)
         {
             sound.Play(collision.contacts[0].point, collision.relativeVelocity.magnitude);
             lastImpactTime = Time.time;

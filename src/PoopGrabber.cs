@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Tip of the strand. While grabbing is armed it sticks to the first grabbable body in range or to
-/// a layer 6 surface near the player's target, and disarms itself after the first grab.
+/// a Ground layer surface near the player's target, and disarms itself after the first grab.
 /// </summary>
 public class PoopGrabber : MonoBehaviour
 {
@@ -60,14 +60,14 @@ public class PoopGrabber : MonoBehaviour
                         joint.xMotion = joint.yMotion = joint.zMotion = ConfigurableJointMotion.Locked;
                         joint.connectedBody = collider.attachedRigidbody;
 
-                        // Casts toward the selected point on layer 11 only. On a hit, the joint
-                        // moves from the grabbable's body to the hit body's parent Rigidbody,
-                        // pinned at the exact hit point.
+                        // Casts toward the selected point on the Grabbable layer only. On a hit,
+                        // the joint moves from the grabbable's body to the hit body's parent
+                        // Rigidbody, pinned at the exact hit point.
                         if (Physics.SphereCast(
                                 new Ray(transform.position,
                                     PlayerTargetSelector.Instance.SelectedPoint - transform.position), 0.1f,
                                 out var bodyHit, _grabRange,
-                                1 << 11))
+                                1 << (int)LayerName.Grabbable))
                         {
                             if (bodyHit.collider.gameObject.GetComponentInParent<Rigidbody>() != null)
                             {
@@ -92,14 +92,14 @@ public class PoopGrabber : MonoBehaviour
             // with the default 0.5), but the cast still only reaches _grabRange + 0.25 (0.75).
             var range = _spawner.CurrentLength >=_spawner.MaxLength ? _grabRange + 6.5f : _grabRange;
             var rayRange = _spawner.CurrentLength >= _spawner.MaxLength ? _grabRange + 0.25f : _grabRange;
-            // Walls are grabbed only on layer 6 and only once the player has set a target.
+            // Walls are grabbed only on the Ground layer and only once the player has set a target.
             if (PlayerTargetSelector.Instance.HasPlayerSetTarget &&
                 Vector3.Distance(transform.position, PlayerTargetSelector.Instance.SelectedPoint) < range &&
                 Physics.SphereCast(
                     new Ray(transform.position,
                         PlayerTargetSelector.Instance.SelectedPoint - transform.position), 0.1f,
                     out var hit, rayRange,
-                    1 << 6))
+                    1 << (int)LayerName.Ground))
             {
                 GrabCollider(hit.point, hit.normal, hit.collider);
             }
@@ -153,10 +153,10 @@ public class PoopGrabber : MonoBehaviour
     
     private void OnCollisionStay(Collision collision)
     {
-        // A near-vertical layer 6 wall (normal y under 0.3) while the target lies above lifts the
-        // strand over it, strongly upward and slightly away from the wall. The spawner limits this
-        // to once every 0.2 s.
-        if (_canGrab && collision.gameObject.layer == 6 && PlayerTargetSelector.Instance.HasPlayerSetTarget && Mathf.Abs(collision.contacts[0].normal.y) < 0.3f)
+        // A near-vertical Ground layer wall (normal y under 0.3) while the target lies above lifts
+        // the strand over it, strongly upward and slightly away from the wall. The spawner limits
+        // this to once every 0.2 s.
+        if (_canGrab && collision.gameObject.layer == (int)LayerName.Ground && PlayerTargetSelector.Instance.HasPlayerSetTarget && Mathf.Abs(collision.contacts[0].normal.y) < 0.3f)
         {
             if (PlayerTargetSelector.Instance.SelectedPoint.y > transform.position.y
                 || (PlayerTargetSelector.Instance.SelectedNormal.y > 0.6f

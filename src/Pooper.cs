@@ -185,9 +185,9 @@ public class Pooper : MonoBehaviour, IPoopRetractListener
             if (_poopSpawner.CurrentLength > 1)
             {
                 // Arms spin only if the hips move faster than 1 and a 0.4-radius cast 4 units down
-                // hits nothing in layer mask 64.
+                // hits nothing on the Ground layer.
                 if (_hipsBody.velocity.magnitude > 1
-                    && !Physics.SphereCast(new Ray(_hipsBody.transform.position, Vector3.down), 0.4f, 4f, 64))
+                    && !Physics.SphereCast(new Ray(_hipsBody.transform.position, Vector3.down), 0.4f, 4f, 1 << (int)LayerName.Ground))
                 {
                     foreach(CharacterArmSpin arm in _flailingArms)
                     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// One sticky limb: reaches toward nearby ground and sticks on contact with layer 6.
+/// One sticky limb: reaches toward nearby ground and sticks on contact with the Ground layer.
 /// </summary>
 public class SpiderClinger : MonoBehaviour {
 
@@ -44,7 +44,7 @@ public class SpiderClinger : MonoBehaviour {
 
     void OnCollisionEnter(Collision collision) {
         if (enabled && _joint == null) {
-            if (collision.gameObject.layer == 6) {
+            if (collision.gameObject.layer == (int)LayerName.Ground) {
                 
                 _joint = gameObject.AddComponent<ConfigurableJoint>();
                 // Joint lets the limb slide up to 0.2 units and rotate freely.
