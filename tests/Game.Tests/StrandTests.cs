@@ -23,7 +23,7 @@ public class StrandTests : GameTest
         }
     }
 
-    /// <summary>Job 1: held left grows a chained, one-coloured strand with sound and eyes; release stops it.</summary>
+    /// <summary>Held left grows a chained, one-coloured strand with sound and eyes; release stops it.</summary>
     [Fact]
     public void ExtendGrowsChainedStrandUntilReleasedThenToFullLength()
     {
@@ -49,7 +49,7 @@ public class StrandTests : GameTest
         Assert.All(segments, s => Assert.Equal(colour, s.GetComponentInChildren<MeshRenderer>().material.color));
     }
 
-    /// <summary>Job 2: held right removes the newest segments first; the last one flings the held crate.</summary>
+    /// <summary>Held right removes the newest segments first; the last one flings the held crate.</summary>
     [Fact]
     public void RetractRemovesNewestFirstAndLastSegmentFlingsHeldCrate()
     {
@@ -67,7 +67,7 @@ public class StrandTests : GameTest
         Assert.True(Find<Rigidbody>("Crate").velocity.magnitude > 20);
     }
 
-    /// <summary>Job 3: both buttons pinch: sound, strand forgotten and cut from the spawn point, arms spin in the air.</summary>
+    /// <summary>Both buttons pinch: sound, strand forgotten and cut from the spawn point, arms spin in the air.</summary>
     [Fact]
     public void PinchDetachesAndForgetsStrandAndSpinsArmsInTheAir()
     {
@@ -84,7 +84,7 @@ public class StrandTests : GameTest
         Assert.NotNull(Find<AddTorqueForTime>("ArmR"));
     }
 
-    /// <summary>Job 4: the pointer selects point and normal, the hips turn to it, a press sets it with the indicator and steers the tip.</summary>
+    /// <summary>The pointer selects point and normal, the hips turn to it, a press sets it with the indicator and steers the tip.</summary>
     [Fact]
     public void AimSelectsPointTurnsHipsAndPressSetsTargetThatSteersTheTip()
     {
@@ -101,7 +101,7 @@ public class StrandTests : GameTest
         Assert.True(Spawner._currentSegments[0].transform.position.x < -0.3);
     }
 
-    /// <summary>Job 5: the tip sticks to the crate in range: joint, stick sound and effect, target cleared.</summary>
+    /// <summary>The tip sticks to the crate in range: joint, stick sound and effect, target cleared.</summary>
     [Fact]
     public void GrabSticksTipToCrateInRange()
     {
@@ -114,7 +114,7 @@ public class StrandTests : GameTest
         Assert.False(PlayerTargetSelector.Instance.HasPlayerSetTarget);
     }
 
-    /// <summary>Job 6: while grabbed, A pushes the hips left, the arms with them and the legs the other way.</summary>
+    /// <summary>While grabbed, A pushes the hips left, the arms with them and the legs the other way.</summary>
     [Fact]
     public void SwingPushesHipsArmsAndLegsWhileGrabbed()
     {
@@ -124,7 +124,7 @@ public class StrandTests : GameTest
         Assert.True(Find<Rigidbody>("LegL").velocity.x > 0.1);
     }
 
-    /// <summary>Job 7: space makes the four limbs stick to the ground and the hips face; release lets go.</summary>
+    /// <summary>Space makes the four limbs stick to the ground and the hips face; release lets go.</summary>
     [Fact]
     public void ClingSticksLimbsWhileSpaceHeld()
     {
