@@ -365,9 +365,9 @@ public class PoopSpawner : MonoBehaviour
         float lerp = 0f;
         while (lerp < 2f)
         {
-            var cachedTime = _spawnTime * _length;
-            var cachedDistance = MaxDistance / cachedTime;
-            segment.Rigidbody.position += direction * cachedDistance * Time.deltaTime;
+            var fullExtendTime = _spawnTime * _length;
+            var extendSpeed = MaxDistance / fullExtendTime;
+            segment.Rigidbody.position += direction * extendSpeed * Time.deltaTime;
             lerp += Time.deltaTime;
             yield return null;
         }

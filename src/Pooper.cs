@@ -285,7 +285,7 @@ public class Pooper : MonoBehaviour, IPoopRetractListener
     /// <summary>
     /// Keeps only 10% of the hips' linear and angular velocity once retraction ends.
     /// </summary>
-    public void FinishedRetracting(PoopSpawner _spawner, PoopSegment finalPoopSegment)
+    public void FinishedRetracting(PoopSpawner poopSpawner, PoopSegment finalPoopSegment)
     {
         _hipsBody.velocity *= 0.1f;
         _hipsBody.angularVelocity *= 0.1f;
